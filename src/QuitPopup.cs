@@ -91,9 +91,8 @@ public class QuitPopup : MonoBehaviour {
 		}
 		int j;
 		List<string> sortedGame = new List<string>();
-		// The first four triples keep their order; this needs at least twelve lines left after
-		// filtering.
-		for (int i = 0; i < 4; i++) {
+		// The first four triples keep their order, as far as there are triples.
+		for (int i = 0; i < 4 && listGame.Count > 2; i++) {
 			sortedGame.Add(listGame[0]);
 			sortedGame.Add(listGame[1]);
 			sortedGame.Add(listGame[2]);
@@ -101,7 +100,7 @@ public class QuitPopup : MonoBehaviour {
 			listGame.RemoveAt(1);
 			listGame.RemoveAt(0);
 		}
-		while (listGame.Count > 0) {
+		while (listGame.Count > 2) {
 			// Picks a random whole triple, so the three fields stay together.
 			j = UnityEngine.Random.Range(0, listGame.Count / 3);
 			sortedGame.Add(listGame[j * 3]);
