@@ -132,7 +132,7 @@ public class QuitPopup : MonoBehaviour {
 				linkIcon[k] = listGame[i * 12 + j * 3 + 2];
 				k++;
 			}
-			((QuitGroup)t.GetComponent<QuitGroup>()).SetGroupApp(groupName, gameName, linkIcon);
+			t.GetComponent<QuitGroup>().SetGroupApp(groupName, gameName, linkIcon);
 			this.autoScrollableArea.ContentLayoutContainer.AddLayoutAtIndex(t, tk2dUILayoutItem.FixedSizeLayoutItem(), this.autoScrollableArea.ContentLayoutContainer.ItemCount);
 			t.gameObject.SetActive(true);
 		}
@@ -152,7 +152,7 @@ public class QuitPopup : MonoBehaviour {
 				linkIcon[k] = listGame[count*12 + j * 3 + 2];
 				k++;
 			}
-			((QuitGroup)t.GetComponent<QuitGroup>()).SetGroupApp(groupName, gameName, linkIcon);
+			t.GetComponent<QuitGroup>().SetGroupApp(groupName, gameName, linkIcon);
 			this.autoScrollableArea.ContentLayoutContainer.AddLayoutAtIndex(t, tk2dUILayoutItem.FixedSizeLayoutItem(), this.autoScrollableArea.ContentLayoutContainer.ItemCount);
 			t.gameObject.SetActive(true);
 		}
