@@ -141,12 +141,12 @@ public class QuitPopup : MonoBehaviour {
 			v.z = this.autoScrollableArea.ContentLayoutContainer.transform.position.z;
 			prefabItem.transform.position = v;
 			tk2dUILayout t = Instantiate(prefabItem) as tk2dUILayout;
-			int count1 = listGame.Count-count*12;
-			String[] groupName = new string[count1/3];
-			String[] gameName = new string[count1/3];
-			String[] linkIcon = new string[count1/3];
+			int restLines = listGame.Count-count*12;
+			String[] groupName = new string[restLines/3];
+			String[] gameName = new string[restLines/3];
+			String[] linkIcon = new string[restLines/3];
 			k = 0;
-			for (j = 0; j < count1/3; j++) {
+			for (j = 0; j < restLines/3; j++) {
 				groupName[k] = listGame[count*12 + j * 3];
 				gameName[k] = listGame[count*12 + j * 3 + 1];
 				linkIcon[k] = listGame[count*12 + j * 3 + 2];
