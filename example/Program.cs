@@ -31,7 +31,7 @@ class Program {
 		}
 	}
 
-	// On the main menu a second QuitPopup removes itself.
+	// Builds the main menu; a second QuitPopup removes itself.
 	static void LoadLevel(string name) {
 		Application.loadedLevelName = name;
 		if (name == "mainMenu") {
